@@ -1,0 +1,306 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Controls.ApplicationLifetimes;
+using Avalonia.Input;
+using Avalonia.Media;
+using Avalonia.Platform.Storage;
+using Avalonia.Threading;
+using Avalonia.VisualTree;
+using Pdm.UI.ViewModels;
+
+namespace Pdm.UI;
+
+public partial class MainWindow : Window, IWindowController, IFolderPicker, IFileSaver
+{
+    private bool _settingsDragging;
+    private Point _settingsDragStart;
+    private double _settingsDragOrigX;
+    private double _settingsDragOrigY;
+    private string? _lastClipboardText;
+
+    public MainWindow()
+    {
+        InitializeComponent();
+        DownloadsList.AddHandler(PointerPressedEvent, DownloadsPointerPressed, Avalonia.Interactivity.RoutingStrategies.Tunnel, true);
+        DataContextChanged += (_, _) =>
+        {
+            if (DataContext is MainWindowViewModel vm)
+                vm.FocusSearchRequested += () => SearchBox.Focus();
+        };
+        StartClipboardMonitor();
+        SettingsModalCard.PropertyChanged += (_, e) =>
+        {
+            if (e.Property != IsVisibleProperty)
+                return;
+            if (e.NewValue is true && SettingsOffset is { } offset)
+            {
+                offset.X = 0;
+                offset.Y = 0;
+            }
+        };
+    }
+
+    private MainWindowViewModel? ViewModel => DataContext as MainWindowViewModel;
+
+    private TranslateTransform? SettingsOffset =>
+        SettingsModalCard.RenderTransform as TranslateTransform;
+
+    private void SettingsDragStart(object? sender, PointerPressedEventArgs e)
+    {
+        if (SettingsOffset is not { } offset)
+            return;
+        _settingsDragging = true;
+        _settingsDragStart = e.GetPosition(this);
+        _settingsDragOrigX = offset.X;
+        _settingsDragOrigY = offset.Y;
+        e.Pointer.Capture(sender as IInputElement);
+    }
+
+    private void SettingsDragMove(object? sender, PointerEventArgs e)
+    {
+        if (!_settingsDragging || SettingsOffset is not { } offset)
+            return;
+        var pos = e.GetPosition(this);
+        offset.X = _settingsDragOrigX + (pos.X - _settingsDragStart.X);
+        offset.Y = _settingsDragOrigY + (pos.Y - _settingsDragStart.Y);
+    }
+
+    private void SettingsDragEnd(object? sender, PointerReleasedEventArgs e)
+    {
+        _settingsDragging = false;
+        e.Pointer.Capture(null);
+    }
+
+    private void StartClipboardMonitor()
+    {
+        var timer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(2) };
+        timer.Tick += async (_, _) =>
+        {
+            if (ViewModel is not { IsDemoMode: false, ClipboardWatchEnabled: true } vm || Clipboard is null)
+                return;
+            string? text;
+            try
+            {
+                text = await Clipboard.GetTextAsync();
+            }
+            catch
+            {
+                return;
+            }
+
+            if (text == _lastClipboardText)
+                return;
+            var first = _lastClipboardText is null;
+            _lastClipboardText = text;
+            if (first)
+                return;
+            if (vm.ActiveModal is not null)
+                return;
+
+            if (Services.ClipboardLinkDetector.IsDownloadLink(text))
+            {
+                vm.HandleClipboardLink(text!.Trim());
+                ShowAndFocus();
+            }
+        };
+        timer.Start();
+    }
+
+    public async Task<string?> PickFolderAsync()
+    {
+        var folders = await StorageProvider.OpenFolderPickerAsync(new FolderPickerOpenOptions
+        {
+            Title = "Add allowed folder",
+            AllowMultiple = false,
+        });
+        var folder = folders.FirstOrDefault();
+        return folder?.TryGetLocalPath();
+    }
+
+    public async Task<string?> SaveAsync(string suggestedName, byte[] content)
+    {
+        var file = await StorageProvider.SaveFilePickerAsync(new FilePickerSaveOptions
+        {
+            Title = "Export bug report",
+            SuggestedFileName = suggestedName,
+            DefaultExtension = "zip",
+            FileTypeChoices = new[]
+            {
+                new FilePickerFileType("Zip archive")
+                {
+                    Patterns = new[] { "*.zip" },
+                },
+            },
+        });
+        if (file is null)
+            return null;
+        await using var stream = await file.OpenWriteAsync();
+        await stream.WriteAsync(content);
+        return file.Name;
+    }
+
+    private void ListKeyDown(object? sender, KeyEventArgs e)
+    {
+        if (ViewModel is null || ViewModel.IsModalVisible || ViewModel.IsOverlayVisible)
+            return;
+        if (FocusManager?.GetFocusedElement() is TextBox)
+            return;
+        var ctrl = e.KeyModifiers.HasFlag(KeyModifiers.Control);
+        var shift = e.KeyModifiers.HasFlag(KeyModifiers.Shift);
+
+        switch (e.Key)
+        {
+            case Key.Delete:
+                ViewModel.HandleDeleteKey();
+                e.Handled = true;
+                break;
+            case Key.Up:
+                ViewModel.MoveCurrent(-1, shift);
+                e.Handled = true;
+                break;
+            case Key.Down:
+                ViewModel.MoveCurrent(1, shift);
+                e.Handled = true;
+                break;
+            case Key.A when ctrl:
+                ViewModel.SelectAllVisible();
+                e.Handled = true;
+                break;
+            case Key.Escape:
+                ViewModel.ClearSelectionCommand.Execute(null);
+                e.Handled = true;
+                break;
+            case Key.Enter:
+                ViewModel.HandleEnterKey();
+                e.Handled = true;
+                break;
+        }
+    }
+
+    public void ShowAndFocus()
+    {
+        Show();
+        if (WindowState == WindowState.Minimized)
+            WindowState = WindowState.Normal;
+        Activate();
+    }
+
+    public void HideToTray()
+    {
+        Hide();
+    }
+
+    public void CopyToClipboard(string text)
+    {
+        Clipboard?.SetTextAsync(text);
+    }
+
+    public void Minimize()
+    {
+        WindowState = WindowState.Minimized;
+    }
+
+    public void ExitUi()
+    {
+        (Application.Current?.ApplicationLifetime as IClassicDesktopStyleApplicationLifetime)?.Shutdown();
+    }
+
+    protected override void OnClosing(WindowClosingEventArgs e)
+    {
+        if (ViewModel is { } vm && vm.ShouldHideOnClose())
+        {
+            e.Cancel = true;
+            Hide();
+            vm.NotifyHiddenToTrayOnClose();
+        }
+
+        base.OnClosing(e);
+    }
+
+    private void DownloadsPointerPressed(object? sender, PointerPressedEventArgs e)
+    {
+        if (DataContext is not MainWindowViewModel vm)
+            return;
+
+        // Left press selects/toggles a row; right press only selects (keeps an
+        // existing multi-selection when the pointer lands inside it).
+        var properties = e.GetCurrentPoint(sender as Avalonia.Controls.Control).Properties;
+        var isLeft = properties.IsLeftButtonPressed;
+        var isRight = properties.IsRightButtonPressed;
+        if (!isLeft && !isRight)
+            return;
+
+        var item = FindRow(e.Source as Visual);
+        if (item is null)
+            return;
+
+        if (isRight)
+        {
+            if (!item.IsSelected)
+                vm.HandleRowClick(item, toggle: false, wantOpen: false);
+        }
+        else
+        {
+            var toggle = e.KeyModifiers.HasFlag(KeyModifiers.Control);
+            var wantOpen = e.KeyModifiers.HasFlag(KeyModifiers.Shift);
+            vm.HandleRowClick(item, toggle, wantOpen);
+        }
+    }
+
+    private static DownloadItemViewModel? FindRow(Visual? from)
+    {
+        for (var v = from; v is not null; v = v.GetVisualParent())
+        {
+            if (v is Control c && c.DataContext is DownloadItemViewModel item)
+                return item;
+        }
+
+        return null;
+    }
+
+    private void RowDoubleTapped(object? sender, Avalonia.Input.TappedEventArgs e)
+    {
+        if (sender is Control c && c.DataContext is DownloadItemViewModel item
+            && DataContext is MainWindowViewModel vm && vm.ShowDetailsCommand.CanExecute(item))
+        {
+            vm.ShowDetailsCommand.Execute(item);
+        }
+    }
+
+    private void TitleBarPointerPressed(object? sender, PointerPressedEventArgs e)
+    {
+        var point = e.GetCurrentPoint(this);
+        if (!point.Properties.IsLeftButtonPressed)
+            return;
+        BeginMoveDrag(e);
+    }
+
+    private void CloseClicked(object? sender, PointerPressedEventArgs e)
+    {
+        e.Handled = true;
+        Close();
+    }
+
+    private void MinimizeClicked(object? sender, PointerPressedEventArgs e)
+    {
+        e.Handled = true;
+        if (ViewModel is { } vm && vm.ShouldHideOnMinimize())
+        {
+            Hide();
+            return;
+        }
+
+        WindowState = WindowState.Minimized;
+    }
+
+    private void MaximizeClicked(object? sender, PointerPressedEventArgs e)
+    {
+        e.Handled = true;
+        WindowState = WindowState == WindowState.Maximized
+            ? WindowState.Normal
+            : WindowState.Maximized;
+    }
+}
