@@ -195,6 +195,7 @@ public static class EngineRunner
         // The file is closed before its path is returned, so launching it meets no sharing lock.
         using (var file = new FileStream(target, FileMode.Create, FileAccess.Write, FileShare.None))
             stream.CopyTo(file);
+        if (!OperatingSystem.IsWindows()) File.SetUnixFileMode(target, File.GetUnixFileMode(target) | UnixFileMode.UserExecute);
         path = target;
         return true;
     }
