@@ -323,6 +323,7 @@ public sealed partial class DownloadItemViewModel : ViewModelBase
         Raise(nameof(ExtBadge));
         Raise(nameof(Category));
         Raise(nameof(IsWaitingForRetry));
+        Raise(nameof(HasFileOnDisk));
         Raise(nameof(CanRetry));
         Raise(nameof(FailureCategoryDisplay));
         Raise(nameof(NextRetryStr));

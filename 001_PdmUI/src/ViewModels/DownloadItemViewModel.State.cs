@@ -1,0 +1,24 @@
+/*
+ * Derived state of a download row that the list and the row actions need beyond the daemon's
+ * fields: a failed row that waits for its next automatic retry, and a completed row whose file
+ * the missing-file check found gone.
+ */
+namespace Pdm.UI.ViewModels;
+
+public sealed partial class DownloadItemViewModel
+{
+    private bool _isFileMissing;
+
+    /// <summary>Failed, with the daemon's next retry time set.</summary>
+    public bool IsWaitingForRetry => IsFailed && NextRetryAt is not null;
+
+    /// <summary>Completed and not found missing by the last file check.</summary>
+    public bool HasFileOnDisk => IsCompleted && !IsFileMissing;
+
+    /// <summary>Set by MainWindowViewModel.ApplyMissingFiles.</summary>
+    public bool IsFileMissing
+    {
+        get => _isFileMissing;
+        set { if (Set(ref _isFileMissing, value)) Raise(nameof(HasFileOnDisk)); }
+    }
+}
