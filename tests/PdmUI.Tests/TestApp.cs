@@ -1,0 +1,44 @@
+/*
+ * Runs the window tests on Avalonia's headless platform with the program's own App, and points
+ * every test at its own settings folder and pipe name so no test touches the user's files or a
+ * running download service.
+ */
+using System.Runtime.CompilerServices;
+using Avalonia;
+using Avalonia.Headless;
+using Pdm.UI.Models;
+using Pdm.UI.Services;
+using Pdm.UI.ViewModels;
+
+[assembly: Avalonia.Headless.AvaloniaTestApplication(typeof(Pdm.UI.Tests.TestApp))]
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Pdm.UI.Tests;
+
+public static class TestApp
+{
+    [ModuleInitializer]
+    internal static void Isolate()
+    {
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory("pdm-cfg").FullName);
+        Environment.SetEnvironmentVariable("PDM_PIPE", "pdm-test-" + Environment.ProcessId);
+    }
+
+    public static AppBuilder BuildAvaloniaApp() =>
+        AppBuilder.Configure<App>().UseHeadless(new AvaloniaHeadlessPlatformOptions());
+
+    /// <summary>The main view model as App composes it, with changes applied inline.</summary>
+    public static MainWindowViewModel NewViewModel(DaemonClient client, AppStateStore store, IUiSettingsStore? settings = null, bool demo = false) =>
+        new(client, store, settings ?? new JsonUiSettingsStore(Path.GetTempFileName()), new NotificationService(),
+            new BugReportService(client), new BrowserIntegrationChecker(client.PingAsync), new NativeHostRegistrar(),
+            new NullUiLogService(), demo, a => a());
+
+    /// <summary>A view model over the demo rows.</summary>
+    public static MainWindowViewModel Demo(IUiSettingsStore? settings = null)
+    {
+        var store = new AppStateStore();
+        var vm = NewViewModel(new DaemonClient("pdm-nowhere"), store, settings, demo: true);
+        store.LoadSnapshot(DemoData.Snapshot());
+        return vm;
+    }
+}
