@@ -166,16 +166,22 @@ public sealed class NativeHostRegistrar(string? baseDir = null)
     private readonly string _baseDir = baseDir ?? AppContext.BaseDirectory;
 
     /// <summary>HKCU registration; needs no admin rights.</summary>
-    public Task<RegistrationOutcome> RegisterForUserAsync(string extensionId) =>
-        Task.Run(() => Register(extensionId, machineWide: false));
+    public Task<RegistrationOutcome> RegisterForUserAsync(string extensionId)
+    {
+        // The messages are taken in the language current at the request, not when the work runs.
+        var t = UiStrings.For(UiCulture.Current);
+        return Task.Run(() => Register(t, extensionId, machineWide: false));
+    }
 
     /// <summary>HKLM registration with manifests in the machine's app data; fails without admin rights.</summary>
-    public Task<RegistrationOutcome> RegisterMachineWideAsync(string extensionId) =>
-        Task.Run(() => Register(extensionId, machineWide: true));
-
-    private RegistrationOutcome Register(string extensionId, bool machineWide)
+    public Task<RegistrationOutcome> RegisterMachineWideAsync(string extensionId)
     {
         var t = UiStrings.For(UiCulture.Current);
+        return Task.Run(() => Register(t, extensionId, machineWide: true));
+    }
+
+    private RegistrationOutcome Register(UiStrings t, string extensionId, bool machineWide)
+    {
         if (!OperatingSystem.IsWindows()) return new(false, t.StBrowserRepairUnavailable);
         // Chrome and Edge ids are 32 letters a-p; anything else could never match an extension.
         if (extensionId.Length != 32 || !extensionId.All(c => c is >= 'a' and <= 'p')) return new(false, t.BiExtIdWatermark);
