@@ -93,8 +93,8 @@ public partial class MainWindowViewModel
             // Only rows whose Status is "completed" reach MoveDownloadFileAsync, and each one gets
             // the same folder id.
             await BulkAsync(r => r.Status == "completed", r =>
-                _client.MoveDownloadFileAsync(r.Id, folder.Id), removedAfter: false,
-                successVerb: true, T.BulkMoveSummaryFmt).ConfigureAwait(false);
+                _client.MoveDownloadFileAsync(r.Id, folder.Id), removeOnSuccess: false,
+                closeModal: true, T.BulkMoveSummaryFmt).ConfigureAwait(false);
             return;
         }
         var row = MoveTarget;
