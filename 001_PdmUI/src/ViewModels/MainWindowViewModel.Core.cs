@@ -202,8 +202,12 @@ public partial class MainWindowViewModel : ViewModelBase
         CancelCommand = RelayCommand.FromAsync(p => RowActionAsync(p, r => _client.CancelDownloadAsync(r.Id)));
         RaisePriorityCommand = RelayCommand.FromAsync(p => RowActionAsync(p, r => SetPriorityAsync(r, r.Priority + 10)));
         LowerPriorityCommand = RelayCommand.FromAsync(p => RowActionAsync(p, r => SetPriorityAsync(r, r.Priority - 10)));
-        CloseModalCommand = new RelayCommand(() => { ActiveModal = null; ActionError = null; });
-        OpenAddUrlCommand = new RelayCommand(() => { AddUrlText = ""; ActionError = null; ActiveModal = "addurl"; });
+        CloseModalCommand = new RelayCommand(() =>
+        {
+            ActiveModal = null;
+            ActionError = null;
+            IsStandaloneAddUrlVisible = false;
+        });
         OpenSettingsCommand = new RelayCommand(() =>
         {
             ActionError = null;
@@ -461,7 +465,6 @@ public partial class MainWindowViewModel : ViewModelBase
     public RelayCommand RaisePriorityCommand { get; }
     public RelayCommand LowerPriorityCommand { get; }
     public RelayCommand CloseModalCommand { get; }
-    public RelayCommand OpenAddUrlCommand { get; }
     public RelayCommand OpenSettingsCommand { get; }
     public RelayCommand OpenSchedulerCommand { get; }
     public RelayCommand SelectSidebarCommand { get; }
