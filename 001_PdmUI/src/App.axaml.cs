@@ -62,6 +62,7 @@ public partial class App : Application
         {
             QueueDoneAction = new SystemQueueDoneAction(_log),
         };
+        DataContext = vm;
         _window = new MainWindow { DataContext = vm };
         vm.AttachWindow(_window, _window, _window);
         Resources["PdmFlowDirection"] = vm.FlowDirection;
