@@ -139,6 +139,12 @@ public partial class MainWindowViewModel : ViewModelBase
             if (!connected) Notify(_uiSettings.NotifyDisconnect, T.NtDisconnectTitle, T.NtDisconnectBody);
         };
         store.ActiveCaptureChanged += () => Raise(nameof(ActiveCapture));
+        // The scheduler's concurrency and queue labels read the daemon's settings.
+        store.Settings.PropertyChanged += (_, _) =>
+        {
+            foreach (var name in new[] { nameof(SchedConcurrent), nameof(SchedConcurrentStr), nameof(SchedQueueRunning),
+                         nameof(SchedQueueRunLabel), nameof(SchedQueueStateLabel) }) Raise(name);
+        };
         // Each notice leaves the list on its own after NotificationLifetime.
         notifications.Items.CollectionChanged += (_, e) =>
         {
