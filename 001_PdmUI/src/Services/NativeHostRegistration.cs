@@ -154,7 +154,7 @@ internal static class NativeHost
 
     /// <summary>Per-user manifests live in the user's local app data.</summary>
     public static string UserFolder =>
-        Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "pdm", "native-host");
+        Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "pdm", "native-host");
 }
 
 /// <summary>The result of a registration request, with the message to show.</summary>

@@ -30,7 +30,7 @@ public sealed class UiLogService : IUiLogService
     /// <summary>Logs to <paramref name="path"/>, or to &lt;ApplicationData&gt;/pdm/ui.log.</summary>
     public UiLogService(string? path = null)
     {
-        _path = path ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "pdm", "ui.log");
+        _path = path ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "pdm", "ui.log");
     }
 
     public void Log(string evt, string? detail = null)

@@ -73,7 +73,7 @@ public sealed class JsonUiSettingsStore : IUiSettingsStore
     /// <summary>Stores at <paramref name="path"/>, or at &lt;ApplicationData&gt;/pdm/ui-settings.json.</summary>
     public JsonUiSettingsStore(string? path = null)
     {
-        _path = path ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "pdm", "ui-settings.json");
+        _path = path ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "pdm", "ui-settings.json");
     }
 
     /// <summary>The stored settings; defaults when the file is missing or not valid JSON.
