@@ -167,8 +167,9 @@ public sealed partial class Engine
 
     // ---- captures ----
 
-    /// <summary>add_url and create_capture: a new capture that becomes the active one.</summary>
-    public object CreateCapture(string url, string? suggestedFilename)
+    /// <summary>add_url and create_capture: a new capture; only the browser's (create_capture) becomes
+    /// the active one that the capture dialog shows, since the window confirms its own add_url itself.</summary>
+    public object CreateCapture(string url, string? suggestedFilename, bool active = true)
     {
         if (!IsHttpUrl(url)) throw new DaemonError("invalid url");
         lock (_gate)
@@ -179,7 +180,7 @@ public sealed partial class Engine
                 SuggestedFilename = string.IsNullOrWhiteSpace(suggestedFilename) ? null : suggestedFilename,
             };
             _captures[capture.Id] = capture;
-            SetActiveCapture(capture.Id);
+            if (active) SetActiveCapture(capture.Id);
             return new { CaptureId = capture.Id };
         }
     }

@@ -133,7 +133,7 @@ public sealed class Server(Engine engine, Scheduler scheduler, string pipeName)
         "get_diagnostics" => Diagnostics(),
         "poll_events" => await engine.PollAsync(a.OptLong("after") ?? 0, a.OptLong("wait_ms") ?? 0, ct).ConfigureAwait(false),
 
-        "add_url" => engine.CreateCapture(a.Str("url"), null),
+        "add_url" => engine.CreateCapture(a.Str("url"), null, active: false),
         "create_capture" => engine.CreateCapture(a.Str("url"), a.OptStr("suggested_filename")),
         "confirm_download" => engine.Confirm(a.U64("capture_id"), a.OptStr("save_dir"), a.OptStr("media_format_label"), a.OptStr("media_title")),
         "cancel_capture" => engine.CancelCapture(a.U64("capture_id")),
