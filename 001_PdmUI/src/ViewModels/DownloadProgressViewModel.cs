@@ -295,6 +295,8 @@ public sealed class DownloadProgressViewModel : ViewModelBase
             _log.Log("progress_dialog_update_received", null);
         }
         var justCompleted = status == "completed" && _prevStatus != "completed";
+        // A new status redraws the segments at once, so a finished download never keeps a running cell.
+        var statusChanged = status != _prevStatus;
         _prevStatus = status;
 
         if (justCompleted)
@@ -311,7 +313,7 @@ public sealed class DownloadProgressViewModel : ViewModelBase
             }
         }
 
-        _ = RefreshSegmentsAsync();
+        _ = RefreshSegmentsAsync(force: statusChanged);
     }
 
     private async Task RevealAsync()
