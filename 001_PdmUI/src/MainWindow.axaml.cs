@@ -20,6 +20,7 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
     private double _settingsDragOrigX;
     private double _settingsDragOrigY;
     private string? _lastClipboardText;
+    private bool _clipboardRead;
 
     public MainWindow()
     {
@@ -91,9 +92,12 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
                 return;
             }
 
-            if (text == _lastClipboardText)
+            // The first read only records what was there at start, even an empty clipboard, so the
+            // next copied link counts.
+            if (_clipboardRead && text == _lastClipboardText)
                 return;
-            var first = _lastClipboardText is null;
+            var first = !_clipboardRead;
+            _clipboardRead = true;
             _lastClipboardText = text;
             if (first)
                 return;
