@@ -54,7 +54,8 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
         if (SettingsOffset is not { } offset)
             return;
         _settingsDragging = true;
-        _settingsDragStart = e.GetPosition(this);
+        // The card's own parent mirrors like its offset in right-to-left, so the drag follows the pointer.
+        _settingsDragStart = e.GetPosition(SettingsModalCard.GetVisualParent());
         _settingsDragOrigX = offset.X;
         _settingsDragOrigY = offset.Y;
         e.Pointer.Capture(sender as IInputElement);
@@ -64,7 +65,7 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
     {
         if (!_settingsDragging || SettingsOffset is not { } offset)
             return;
-        var pos = e.GetPosition(this);
+        var pos = e.GetPosition(SettingsModalCard.GetVisualParent());
         offset.X = _settingsDragOrigX + (pos.X - _settingsDragStart.X);
         offset.Y = _settingsDragOrigY + (pos.Y - _settingsDragStart.Y);
     }
@@ -143,7 +144,7 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
             return null;
         await using var stream = await file.OpenWriteAsync();
         await stream.WriteAsync(content);
-        return file.Name;
+        return file.TryGetLocalPath() ?? file.Name;
     }
 
     private void ListKeyDown(object? sender, KeyEventArgs e)
@@ -214,7 +215,8 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
 
     protected override void OnClosing(WindowClosingEventArgs e)
     {
-        if (ViewModel is { } vm && vm.ShouldHideOnClose())
+        // Only the user's close hides to the tray; the tray's Exit and the OS's shutdown close for real.
+        if (e.CloseReason == WindowCloseReason.WindowClosing && ViewModel is { } vm && vm.ShouldHideOnClose())
         {
             e.Cancel = true;
             Hide();
