@@ -80,6 +80,7 @@ public partial class App : Application
         }
         else
         {
+            main.ApplyStartupIntegrationInspection(BrowserIntegrationChecker.InspectRegistration());
             var connection = new DaemonConnection(_client, _store, StartDaemon,
                 state => Dispatcher.UIThread.Post(() => main.LinkState = state));
             vm.RetryConnectRequested += connection.Retry;
