@@ -28,9 +28,9 @@ public partial class MenuItemTemplates
             root.Children.Add(layoutRoot);
             layoutRoot.Name = "PART_LayoutRoot";
             nameScope?.Register("PART_LayoutRoot", layoutRoot);
-            layoutRoot.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty));
-            layoutRoot.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty));
-            layoutRoot.Bind(Layoutable.MinHeightProperty, new TemplateBinding(Layoutable.MinHeightProperty));
+            layoutRoot.Bind(Border.BackgroundProperty, new TemplateBinding(TemplatedControl.BackgroundProperty), BindingPriority.Template);
+            layoutRoot.Bind(Border.CornerRadiusProperty, new TemplateBinding(TemplatedControl.CornerRadiusProperty), BindingPriority.Template);
+            layoutRoot.Bind(Layoutable.MinHeightProperty, new TemplateBinding(Layoutable.MinHeightProperty), BindingPriority.Template);
             layoutRoot.SetValue(Decorator.PaddingProperty, new Thickness(12, 0, 12, 0), BindingPriority.Template);
 
             var grid = new Grid();
@@ -51,7 +51,7 @@ public partial class MenuItemTemplates
             nameScope?.Register("PART_IconPresenter", iconPresenter);
             iconPresenter.SetValue(Grid.ColumnProperty, 0, BindingPriority.Template);
             iconPresenter.SetValue(Layoutable.WidthProperty, 16d, BindingPriority.Template);
-            iconPresenter.Bind(ContentControl.ContentProperty, new TemplateBinding(MenuItem.IconProperty));
+            iconPresenter.Bind(ContentControl.ContentProperty, new TemplateBinding(MenuItem.IconProperty), BindingPriority.Template);
             iconPresenter.SetValue(Layoutable.HorizontalAlignmentProperty, HorizontalAlignment.Center, BindingPriority.Template);
             iconPresenter.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
 
@@ -60,7 +60,7 @@ public partial class MenuItemTemplates
             headerPresenter.Name = "PART_HeaderPresenter";
             nameScope?.Register("PART_HeaderPresenter", headerPresenter);
             headerPresenter.SetValue(Grid.ColumnProperty, 1, BindingPriority.Template);
-            headerPresenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(HeaderedSelectingItemsControl.HeaderProperty));
+            headerPresenter.Bind(ContentPresenter.ContentProperty, new TemplateBinding(HeaderedSelectingItemsControl.HeaderProperty), BindingPriority.Template);
             headerPresenter.SetValue(Layoutable.MarginProperty, new Thickness(12, 0, 0, 0), BindingPriority.Template);
             headerPresenter.SetValue(Layoutable.VerticalAlignmentProperty, VerticalAlignment.Center, BindingPriority.Template);
             // An underscore in the header marks the access key.
@@ -75,7 +75,7 @@ public partial class MenuItemTemplates
             inputGestureText.Bind(TextBlock.TextProperty, new TemplateBinding(MenuItem.InputGestureProperty)
             {
                 Converter = KeyGestureText.Instance
-            });
+            }, BindingPriority.Template);
             // Colours come from dynamic resources, so they follow theme changes without rebuilding
             // the template.
             inputGestureText.Bind(TextBlock.ForegroundProperty, new DynamicResourceExtension("PdmMuted"));
@@ -87,7 +87,7 @@ public partial class MenuItemTemplates
             inputGestureText.Bind(Visual.IsVisibleProperty, new TemplateBinding(MenuItem.InputGestureProperty)
             {
                 Converter = ObjectConverters.IsNotNull
-            });
+            }, BindingPriority.Template);
 
             var chevronPath = new Path();
             grid.Children.Add(chevronPath);
@@ -129,7 +129,7 @@ public partial class MenuItemTemplates
             popup.Bind(Popup.IsOpenProperty, new TemplateBinding(MenuItem.IsSubMenuOpenProperty)
             {
                 Mode = BindingMode.TwoWay
-            });
+            }, BindingPriority.Template);
 
             var popupBorder = new Border();
             popup.Child = popupBorder;
@@ -150,7 +150,7 @@ public partial class MenuItemTemplates
             scrollViewer.Content = itemsPresenter;
             itemsPresenter.Name = "PART_ItemsPresenter";
             nameScope?.Register("PART_ItemsPresenter", itemsPresenter);
-            itemsPresenter.Bind(ItemsPresenter.ItemsPanelProperty, new TemplateBinding(ItemsControl.ItemsPanelProperty));
+            itemsPresenter.Bind(ItemsPresenter.ItemsPanelProperty, new TemplateBinding(ItemsControl.ItemsPanelProperty), BindingPriority.Template);
             // Grids inside the nested entries that name a SharedSizeGroup get equal widths for
             // those columns.
             itemsPresenter.SetValue(Grid.IsSharedSizeScopeProperty, true, BindingPriority.Template);
