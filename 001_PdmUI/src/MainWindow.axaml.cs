@@ -272,7 +272,7 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
         if (sender is Control c && c.DataContext is DownloadItemViewModel item
             && DataContext is MainWindowViewModel vm && vm.ShowDetailsCommand.CanExecute(item))
         {
-            vm.ShowDetailsCommand.Execute(item);
+            vm.HandleRowDoubleClick(item);
         }
     }
 
