@@ -279,6 +279,8 @@ public partial class MainWindowViewModel : ViewModelBase
         set
         {
             if (!Set(ref _activeModal, value)) return;
+            // A dialog opens with a clear error line: a message left by an earlier action is not its own.
+            if (value is not null) ActionError = null;
             foreach (var name in new[]
             {
                 nameof(IsModalVisible), nameof(IsRemoveConfirmVisible), nameof(IsRenameVisible), nameof(IsSpeedLimitVisible),
