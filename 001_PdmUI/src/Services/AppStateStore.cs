@@ -234,6 +234,8 @@ public sealed class AppStateStore
                     if (p.TryGetProperty("resume_capable", out var resumeCapable) && (resumeCapable.ValueKind == JsonValueKind.True || resumeCapable.ValueKind == JsonValueKind.False)) updated.ResumeCapable = resumeCapable.GetBoolean();
                     if (p.TryGetProperty("segment_capable", out var segmentCapable) && (segmentCapable.ValueKind == JsonValueKind.True || segmentCapable.ValueKind == JsonValueKind.False)) updated.SegmentCapable = segmentCapable.GetBoolean();
                     if (p.TryGetProperty("total_size", out var total) && total.ValueKind == JsonValueKind.Number) updated.TotalBytes = total.GetInt64();
+                    // A rename or move reports where the file now is.
+                    if (p.TryGetProperty("save_path", out var savePath) && savePath.ValueKind == JsonValueKind.String) updated.SavePath = savePath.GetString()!;
                     if (p.TryGetProperty("filename", out var filename) && filename.ValueKind == JsonValueKind.String && !string.IsNullOrWhiteSpace(filename.GetString()))
                     {
                         updated.ApplyRename(filename.GetString()!);

@@ -66,7 +66,7 @@ public sealed partial class DownloadItemViewModel : ViewModelBase
     public string SavePath
     {
         get => _savePath;
-        private set => Set(ref _savePath, value);
+        set => Set(ref _savePath, value);
     }
 
     /// The URL with its query string stripped.
