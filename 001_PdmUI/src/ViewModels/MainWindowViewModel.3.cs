@@ -349,6 +349,9 @@ public partial class MainWindowViewModel : ViewModelBase
         {
             return;
         }
+        // One apply at a time: two quick edits would otherwise both see a task missing and create
+        // it twice, and the extra copy would keep firing at the old time.
+        await _schedApplyGate.WaitAsync().ConfigureAwait(false);
         try
         {
             var tasks = await _client.ListSchedulerTasksAsync().ConfigureAwait(false);
@@ -386,7 +389,16 @@ public partial class MainWindowViewModel : ViewModelBase
         {
             // Rejected by the daemon; nothing more to do here.
         }
+        finally
+        {
+            _schedApplyGate.Release();
+            // The task list shows the daemon's tasks, these two included.
+            await LoadSchedulerTasksAsync().ConfigureAwait(false);
+        }
     }
+
+    /// <summary>Lets one ApplySchedulerTasksAsync run at a time.</summary>
+    private readonly SemaphoreSlim _schedApplyGate = new(1, 1);
 
     /// <summary>
     /// Leaves a matching task in place; otherwise deletes any task with this name and creates a
@@ -512,8 +524,9 @@ public partial class MainWindowViewModel : ViewModelBase
                 }
             }
         }
-        // Raised through _dispatch because ConfigureAwait(false) may resume off the UI thread.
-        _dispatch(() => Raise(nameof(SchedulerQueueRows)));
+        // Refreshed through _dispatch because ConfigureAwait(false) may resume off the UI thread;
+        // the whole refresh, so the list's Q column shows the new start order too.
+        _dispatch(RefreshDerivedState);
     }
 
     public RelayCommand SchedQueueUpCommand => _schedQueueUpCommand ??=
@@ -560,6 +573,8 @@ public partial class MainWindowViewModel : ViewModelBase
     /// queue actually emptied this session, never on the first snapshot, and once per emptying.</summary>
     private void MaybeRunQueueDoneAction()
     {
+        // The saved when-done choice counts from start, not only once the scheduler view opened.
+        EnsureSchedulerViewState();
         // Any active or queued work arms the follow-up for the next time the queue empties.
         if (ActiveCount > 0 || QueuedCount > 0)
         {
