@@ -527,7 +527,7 @@ public partial class MainWindowViewModel : ViewModelBase
         _dispatch(() =>
         {
             row.Priority = want;
-            Raise(nameof(SchedulerQueueRows));
+            RefreshDerivedState();
         });
     }
 
@@ -664,6 +664,7 @@ public partial class MainWindowViewModel : ViewModelBase
     {
         if (key == "addurl")
         {
+            AddUrlText = "";
             IsStandaloneAddUrlVisible = true;
             return;
         }
