@@ -26,6 +26,7 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
     {
         InitializeComponent();
         DownloadsList.AddHandler(PointerPressedEvent, DownloadsPointerPressed, Avalonia.Interactivity.RoutingStrategies.Tunnel, true);
+        DownloadsList.Focusable = true;
         DataContextChanged += (_, _) =>
         {
             if (DataContext is MainWindowViewModel vm)
@@ -242,6 +243,8 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
         var item = FindRow(e.Source as Visual);
         if (item is null)
             return;
+        // The list takes the keyboard, so the next arrow key moves the selection rather than focus.
+        DownloadsList.Focus();
 
         if (isRight)
         {
