@@ -37,8 +37,6 @@ public class DaemonClient
         _connectTimeout = connectTimeout ?? TimeSpan.FromSeconds(2);
     }
 
-    public string PipeName => _pipeName;
-
     /// <summary>Sends one request and returns the answer's data (an empty object when none).</summary>
     public async Task<JsonElement> SendAsync(string cmd, object? args = null, CancellationToken ct = default)
     {
