@@ -45,6 +45,7 @@ public partial class App : Application
     private IUiSettingsStore _settingsStore = null!;
     private MainWindow _window = null!;
     private CaptureWindow? _captureWindow;
+    private FirstRunWindow? _firstRunWindow;
 
     /// <summary>Creates the services, the view model and the main window, and starts the link.</summary>
     internal MainWindow Compose(Program.StartOptions options, out MainWindowViewModel vm)
@@ -140,6 +141,12 @@ public partial class App : Application
 
     private void ShowFirstRun(MainWindowViewModel vm)
     {
+        // One wizard at a time: while it is open, it is brought forward instead.
+        if (_firstRunWindow is not null)
+        {
+            _firstRunWindow.Activate();
+            return;
+        }
         var wizard = new FirstRunViewModel(DetectedBrowsers.Detect(),
             inspect: () => Task.Run(BrowserIntegrationChecker.InspectRegistration),
             hostPing: () => Task.Run(BrowserIntegrationChecker.HostExists),
@@ -149,9 +156,13 @@ public partial class App : Application
             dispatch: a => Dispatcher.UIThread.Post(a),
             lang: vm.Lang,
             log: _log);
-        var window = new FirstRunWindow { DataContext = wizard };
+        var window = _firstRunWindow = new FirstRunWindow { DataContext = wizard };
         wizard.CloseRequested += window.Close;
-        window.Closed += (_, _) => vm.RefreshOnboardingBanner();
+        window.Closed += (_, _) =>
+        {
+            _firstRunWindow = null;
+            vm.RefreshOnboardingBanner();
+        };
         window.Show(_window);
     }
 }

@@ -29,8 +29,16 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
         DownloadsList.Focusable = true;
         DataContextChanged += (_, _) =>
         {
-            if (DataContext is MainWindowViewModel vm)
-                vm.FocusSearchRequested += () => SearchBox.Focus();
+            if (DataContext is not MainWindowViewModel vm)
+                return;
+            vm.FocusSearchRequested += () => SearchBox.Focus();
+            // A closed dialog hands the keyboard back to the list, as a row click does, rather than
+            // to the first focusable button.
+            vm.PropertyChanged += (_, e) =>
+            {
+                if (e.PropertyName == nameof(MainWindowViewModel.ActiveModal) && vm.ActiveModal is null)
+                    DownloadsList.Focus();
+            };
         };
         StartClipboardMonitor();
         SettingsModalCard.PropertyChanged += (_, e) =>

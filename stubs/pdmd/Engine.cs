@@ -71,7 +71,7 @@ public sealed partial class Engine
     public Engine(string saveDir)
     {
         SaveDir = saveDir;
-        TrashDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "pdmd", "trash");
+        TrashDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "pdmd", "trash");
     }
 
     /// <summary>The default save folder (the "default" allowed folder).</summary>

@@ -227,9 +227,15 @@ public sealed class RowActionTests(OpenerService opener) : IClassFixture<OpenerS
         Click(k2);
         Press(PhysicalKey.Delete);
         Assert.Equal(("removeconfirm", k2), (vm.ActiveModal, vm.RemoveTarget));
-        vm.CloseModalCommand.Execute(null);
+        // Closed by its Cancel button, the dialog hands the keyboard back to the list: Down and Enter act on it.
+        var cancel = window.GetVisualDescendants().OfType<Button>().Single(b => b.IsEffectivelyVisible && b.Content as string == vm.T.Cancel);
+        var at = cancel.TranslatePoint(new Point(cancel.Bounds.Width / 2, cancel.Bounds.Height / 2), window)!.Value;
+        window.MouseDown(at, MouseButton.Left);
+        window.MouseUp(at, MouseButton.Left);
+        Assert.Null(vm.ActiveModal);
+        Press(PhysicalKey.ArrowDown);
         Press(PhysicalKey.Enter);
-        Assert.Equal(("details", k2), (vm.ActiveModal, vm.DetailsTarget));
+        Assert.Equal(("details", k1), (vm.ActiveModal, vm.DetailsTarget));
         await Pump(() => vm.DetailsSegments == UiCulture.Digits("1"));
         vm.CloseModalCommand.Execute(null);
 
@@ -313,9 +319,10 @@ public sealed class RowActionTests(OpenerService opener) : IClassFixture<OpenerS
         await Pump(() => row.IsFileMissing && !row.HasFileOnDisk);
         vm.OpenFileCommand.Execute(row);
         Assert.Equal(vm.T.OpenNotAllowedMsg, vm.ActionError);
-        await Do(vm.RedownloadCommand, row, () => vm.Downloads.Any(d => d != row && d.Url == row.Url && d.IsCompleted));
-        var again = vm.Downloads.First(d => d != row && d.Url == row.Url);
-        Assert.Equal((Service.DownloadDir, 5000L), (Path.GetDirectoryName(again.SavePath), new FileInfo(again.SavePath).Length));
+        // The stale row goes and the file comes back under its own name, in one row.
+        await Do(vm.RedownloadCommand, row, () => !vm.Downloads.Contains(row) && vm.Downloads.Any(d => d.Url == row.Url && d.IsCompleted));
+        var again = vm.Downloads.Single(d => d.Url == row.Url);
+        Assert.Equal((row.SavePath, 5000L), (again.SavePath, new FileInfo(again.SavePath).Length));
     }
 
     // ---- the rules, on the demo rows (0 downloading, 1 queued, 2 paused, 3 and 4 completed, 5 failed) ----

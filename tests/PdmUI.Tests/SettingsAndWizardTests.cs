@@ -210,6 +210,8 @@ public class SettingsAndWizardTests
         var window = ((App)Application.Current!).Compose(new Program.StartOptions(false, null, true), out var vm);
         window.Show();
         vm.RunSetupWizardCommand.Execute(null);
+        // The banner's Set up brings the open wizard forward rather than opening a second one.
+        vm.OnboardingSetupCommand.Execute(null);
         var wizard = window.OwnedWindows.OfType<FirstRunWindow>().Single();
         var wvm = (FirstRunViewModel)wizard.DataContext!;
         wvm.ToggleLangCommand.Execute(null);

@@ -343,10 +343,11 @@ public partial class MainWindowViewModel : ViewModelBase
     public int ActiveCount { get => _activeCount; private set => Set(ref _activeCount, value); }
     public int QueuedCount { get => _queuedCount; private set => Set(ref _queuedCount, value); }
 
-    /// <summary>Running and waiting downloads in start order: priority first, then age.</summary>
+    /// <summary>Running and waiting downloads in start order: priority first, then age, then id, as
+    /// the service breaks ties (downloads added within one millisecond share their age).</summary>
     public IReadOnlyList<SchedulerQueueRowViewModel> SchedulerQueueRows => Downloads
         .Where(d => d.IsQueuedStatus || d.IsDownloading)
-        .OrderByDescending(d => d.Priority).ThenBy(d => d.CreatedAt)
+        .OrderByDescending(d => d.Priority).ThenBy(d => d.CreatedAt).ThenBy(d => d.Id)
         .Select((d, i) => new SchedulerQueueRowViewModel(d, i + 1))
         .ToList();
 
@@ -544,7 +545,8 @@ public partial class MainWindowViewModel : ViewModelBase
         return GuardAsync(() => _client.OpenDownloadFileAsync(row.Id));
     }
 
-    /// <summary>Fetches a completed download's URL again when its file is gone.</summary>
+    /// <summary>Fetches a completed download's URL again when its file is gone: the stale record goes
+    /// first (its file is already gone), so the file comes back under its own name in one row.</summary>
     private async Task RedownloadAsync(object? parameter)
     {
         var row = Resolve(parameter);
@@ -556,6 +558,7 @@ public partial class MainWindowViewModel : ViewModelBase
         }
         await GuardAsync(async () =>
         {
+            await _client.RemoveDownloadAsync(row.Id, false, "none").ConfigureAwait(false);
             var capture = await _client.AddUrlAsync(row.Url).ConfigureAwait(false);
             var confirmed = await _client.ConfirmDownloadAsync(capture.GetProperty("capture_id").GetUInt64(), false,
                 Path.GetDirectoryName(row.SavePath)).ConfigureAwait(false);
