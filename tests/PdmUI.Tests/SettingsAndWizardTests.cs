@@ -140,7 +140,7 @@ public class SettingsAndWizardTests
     public async Task NoticesFollowTheServiceEventsTheirSettingsAndLifetime()
     {
         var service = new ServiceFixture();
-        var store = new AppStateStore();
+        var store = new AppStateStore(TestApp.Dispatch);
         var (vm, _) = Attached(service.Client, store);
         using var stop = new CancellationTokenSource();
         _ = Task.Run(() => new DaemonConnection(service.Client, store, () => false, _ => { }).RunAsync(stop.Token));

@@ -27,11 +27,20 @@ public static class TestApp
     public static AppBuilder BuildAvaloniaApp() =>
         AppBuilder.Configure<App>().UseHeadless(new AvaloniaHeadlessPlatformOptions());
 
-    /// <summary>The main view model as App composes it, with changes applied inline.</summary>
+    private static readonly object DispatchGate = new();
+
+    /// <summary>Runs each change at once on the calling thread, but one at a time, as the app's UI
+    /// thread does: changes from background continuations never interleave.</summary>
+    public static void Dispatch(Action action)
+    {
+        lock (DispatchGate) action();
+    }
+
+    /// <summary>The main view model as App composes it, with changes applied through <see cref="Dispatch"/>.</summary>
     public static MainWindowViewModel NewViewModel(DaemonClient client, AppStateStore store, IUiSettingsStore? settings = null, bool demo = false) =>
         new(client, store, settings ?? new JsonUiSettingsStore(Path.GetTempFileName()), new NotificationService(),
             new BugReportService(client), new BrowserIntegrationChecker(client.PingAsync), new NativeHostRegistrar(),
-            new NullUiLogService(), demo, a => a());
+            new NullUiLogService(), demo, Dispatch);
 
     /// <summary>A view model over the demo rows.</summary>
     public static MainWindowViewModel Demo(IUiSettingsStore? settings = null)
