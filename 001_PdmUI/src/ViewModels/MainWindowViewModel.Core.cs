@@ -562,7 +562,9 @@ public partial class MainWindowViewModel : ViewModelBase
             var capture = await _client.AddUrlAsync(row.Url).ConfigureAwait(false);
             var confirmed = await _client.ConfirmDownloadAsync(capture.GetProperty("capture_id").GetUInt64(), false,
                 Path.GetDirectoryName(row.SavePath)).ConfigureAwait(false);
-            await _client.StartDownloadNowAsync(confirmed.GetProperty("download_id").GetUInt64()).ConfigureAwait(false);
+            // As in the add-link flow, a download the queue already ran needs no start.
+            try { await _client.StartDownloadNowAsync(confirmed.GetProperty("download_id").GetUInt64()).ConfigureAwait(false); }
+            catch (DaemonErrorException) { }
         }).ConfigureAwait(false);
     }
 
