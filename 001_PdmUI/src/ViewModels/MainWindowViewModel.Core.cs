@@ -562,9 +562,14 @@ public partial class MainWindowViewModel : ViewModelBase
             var capture = await _client.AddUrlAsync(row.Url).ConfigureAwait(false);
             var confirmed = await _client.ConfirmDownloadAsync(capture.GetProperty("capture_id").GetUInt64(), false,
                 Path.GetDirectoryName(row.SavePath)).ConfigureAwait(false);
-            // As in the add-link flow, a download the queue already ran needs no start.
-            try { await _client.StartDownloadNowAsync(confirmed.GetProperty("download_id").GetUInt64()).ConfigureAwait(false); }
-            catch (DaemonErrorException) { }
+            try
+            {
+                await _client.StartDownloadNowAsync(confirmed.GetProperty("download_id").GetUInt64()).ConfigureAwait(false);
+            }
+            catch (DaemonErrorException)
+            {
+                // As in the add-link flow: the queue already ran it, and it proceeds either way.
+            }
         }).ConfigureAwait(false);
     }
 
