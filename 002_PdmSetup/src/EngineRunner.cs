@@ -41,13 +41,14 @@ public static class EngineRunner
 
     /// <summary>
     /// Args handed to the embedded engine: it installs silently at the chosen folder and records
-    /// the desktop/startup choices.
+    /// the desktop/startup/extension-page choices.
     /// </summary>
-    public static string BuildEngineArgs(string installDir, bool desktop, bool startup, string logPath)
+    public static string BuildEngineArgs(string installDir, bool desktop, bool startup, bool extension, string logPath)
     {
-        // Every task is stated either way, with a leading '!' when off. For example, desktop on
-        // and startup off gives "desktopicon,!startupicon".
-        var tasks = (desktop ? "desktopicon" : "!desktopicon") + "," + (startup ? "startupicon" : "!startupicon");
+        // Every task is stated either way, with a leading '!' when off. For example, desktop on,
+        // startup off and extension page on gives "desktopicon,!startupicon,extensionpage".
+        var tasks = (desktop ? "desktopicon" : "!desktopicon") + "," + (startup ? "startupicon" : "!startupicon")
+            + "," + (extension ? "extensionpage" : "!extensionpage");
         // Paths are quoted so a folder containing spaces stays one switch.
         return $"/VERYSILENT /SUPPRESSMSGBOXES /NORESTART /DIR=\"{installDir}\" /MERGETASKS=\"{tasks}\" /LOG=\"{logPath}\"";
     }
@@ -91,7 +92,7 @@ public static class EngineRunner
     /// reporting progress as each file lands.
     /// </summary>
     public static async Task<EngineResult> InstallAsync(
-        string installDir, bool desktop, bool startup, IProgress<double>? progress, CancellationToken ct = default)
+        string installDir, bool desktop, bool startup, bool extension, IProgress<double>? progress, CancellationToken ct = default)
     {
         string? enginePath = null, logPath = null;
         // Reset so a label from an earlier run never shows.
@@ -106,7 +107,7 @@ public static class EngineRunner
             // count.
             logPath = Path.Combine(Path.GetTempPath(),
                 "pdm-setup-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".log");
-            var args = BuildEngineArgs(installDir, desktop, startup, logPath);
+            var args = BuildEngineArgs(installDir, desktop, startup, extension, logPath);
             using var proc = new Process();
             proc.StartInfo = new ProcessStartInfo(enginePath, args)
             {

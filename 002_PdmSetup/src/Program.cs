@@ -23,9 +23,9 @@ internal static class Program
             var dir = Cli.ValueOf("--dir")
                 ?? (OperatingSystem.IsWindows() ? InstalledLocation() : null)
                 ?? SetupViewModel.DefaultInstallPath();
-            // Shortcuts and startup are always off here and no progress is reported. The blocking
-            // wait is fine because no UI has started.
-            var result = EngineRunner.InstallAsync(dir, desktop: false, startup: false, null).GetAwaiter().GetResult();
+            // Shortcuts, startup and the extension page are always off here and no progress is
+            // reported. The blocking wait is fine because no UI has started.
+            var result = EngineRunner.InstallAsync(dir, desktop: false, startup: false, extension: false, null).GetAwaiter().GetResult();
             if (result == EngineResult.Success && !Cli.Has("--no-launch"))
                 TryLaunchInstalledUi(dir);
             // Exit codes are 0 for success, 90 when the engine is missing and 1 otherwise.
@@ -37,12 +37,12 @@ internal static class Program
             };
         }
         // Shortcuts default on unless --no-desktop or --no-startup is given. This path does no
-        // registry lookup and no relaunch.
+        // registry lookup, no relaunch and opens no extension page.
         if (Cli.Has("--run-engine"))
         {
             var dir = Cli.ValueOf("--dir") ?? SetupViewModel.DefaultInstallPath();
             var result = EngineRunner.InstallAsync(
-                dir, desktop: !Cli.Has("--no-desktop"), startup: !Cli.Has("--no-startup"), null).GetAwaiter().GetResult();
+                dir, desktop: !Cli.Has("--no-desktop"), startup: !Cli.Has("--no-startup"), extension: false, null).GetAwaiter().GetResult();
             return result switch
             {
                 EngineResult.Success => 0,

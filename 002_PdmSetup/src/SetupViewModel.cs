@@ -20,13 +20,13 @@ namespace Pdm.Setup;
 /// </summary>
 public sealed class SetupViewModel : ObservableObject
 {
-    private readonly Func<string, bool, bool, IProgress<double>, System.Threading.CancellationToken,
+    private readonly Func<string, bool, bool, bool, IProgress<double>, System.Threading.CancellationToken,
         System.Threading.Tasks.Task<EngineResult>> _install;
     private readonly Action<Action> _dispatch;
     private readonly Func<TimeSpan, System.Threading.Tasks.Task> _settle;
 
     public SetupViewModel(
-        Func<string, bool, bool, IProgress<double>, System.Threading.CancellationToken,
+        Func<string, bool, bool, bool, IProgress<double>, System.Threading.CancellationToken,
             System.Threading.Tasks.Task<EngineResult>>? install = null,
         Action<Action>? dispatch = null,
         Func<TimeSpan, System.Threading.Tasks.Task>? settle = null,
@@ -386,7 +386,7 @@ public sealed class SetupViewModel : ObservableObject
         {
             // ConfigureAwait(false) lets everything after this run off the UI thread, which is why
             // each later property change goes through _dispatch.
-            result = await _install(InstallPath, OptDesktop, OptStartup, progress,
+            result = await _install(InstallPath, OptDesktop, OptStartup, OptExtension, progress,
                 System.Threading.CancellationToken.None).ConfigureAwait(false);
         }
         catch

@@ -29,7 +29,7 @@ public sealed class SetupTests
         return File.ReadAllText(path).Trim();
     }
 
-    /// <summary>Walks the wizard to the install and waits for it to end.</summary>
+    /// <summary>Walks the wizard to the install, with the extension page switched off, and waits for it to end.</summary>
     private static async Task<SetupViewModel> InstallThroughWizard(string dir)
     {
         var gate = new object();
@@ -45,6 +45,7 @@ public sealed class SetupTests
         vm.ToggleAgreeCommand.Execute(null);
         vm.NextCommand.Execute(null);
         Assert.True(vm.IsOptions);
+        vm.ToggleExtensionCommand.Execute(null);
         vm.NextCommand.Execute(null);
         Assert.True(vm.IsInstalling);
         await vm.WaitForInstallAsync();
@@ -59,7 +60,7 @@ public sealed class SetupTests
         var vm = await InstallThroughWizard(dir);
         Assert.True(vm.IsFinish);
         Assert.Equal("payload", File.ReadAllText(Path.Combine(dir, "readme.txt")));
-        Assert.Equal("desktopicon,startupicon", File.ReadAllText(Path.Combine(dir, "setup-tasks.txt")).Trim());
+        Assert.Equal("desktopicon,startupicon,!extensionpage", File.ReadAllText(Path.Combine(dir, "setup-tasks.txt")).Trim());
 
         bool closed = false;
         vm.CloseRequested += () => closed = true;
@@ -84,11 +85,11 @@ public sealed class SetupTests
         UsePayload();
         string a = NewDir(), b = NewDir(), c = NewDir();
         Assert.Equal(0, Program.Main(["/VERYSILENT", "--dir", a, "--no-launch"]));
-        Assert.Equal("!desktopicon,!startupicon", File.ReadAllText(Path.Combine(a, "setup-tasks.txt")).Trim());
+        Assert.Equal("!desktopicon,!startupicon,!extensionpage", File.ReadAllText(Path.Combine(a, "setup-tasks.txt")).Trim());
         Assert.False(File.Exists(Path.Combine(a, "ui", "ran.txt")));
 
         Assert.Equal(0, Program.Main(["--run-engine", "--dir", b, "--no-desktop"]));
-        Assert.Equal("!desktopicon,startupicon", File.ReadAllText(Path.Combine(b, "setup-tasks.txt")).Trim());
+        Assert.Equal("!desktopicon,startupicon,!extensionpage", File.ReadAllText(Path.Combine(b, "setup-tasks.txt")).Trim());
 
         Assert.Equal(0, Program.Main(["/VERYSILENT", "--dir", c]));
         Assert.Equal("", ReadWhenThere(Path.Combine(c, "ui", "ran.txt")));

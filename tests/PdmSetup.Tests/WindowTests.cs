@@ -32,7 +32,7 @@ public sealed class WindowTests
     public void Closing_during_an_install_waits_for_it()
     {
         var engine = new TaskCompletionSource<EngineResult>();
-        var vm = new SetupViewModel(install: (_, _, _, _, _) => engine.Task, settle: _ => Task.CompletedTask);
+        var vm = new SetupViewModel(install: (_, _, _, _, _, _) => engine.Task, settle: _ => Task.CompletedTask);
         var window = new SetupWindow(vm);
         window.Show();
         vm.NextCommand.Execute(null);

@@ -222,7 +222,21 @@ public class SettingsAndWizardTests
         for (var i = 0; i < 200 && !(wvm.VerifyRan && !wvm.VerifyRunning); i++) { Dispatcher.UIThread.RunJobs(); Thread.Sleep(25); }
         Assert.True(wvm.IsVerifyStep && wvm.VerifyRan);
         if (!OperatingSystem.IsWindows())
+        {
             Assert.Equal(("✗", wvm.T.FrRepairNeeded, true), (wvm.VerifyRows[0].Mark, wvm.VerdictText, wvm.ShowRepair));
+            // Repair runs off the UI thread; its re-check runs on it, after the repair's own run ends.
+            var (runs, offThread) = (new List<bool>(), false);
+            wvm.PropertyChanged += (_, e) =>
+            {
+                if (e.PropertyName != nameof(wvm.VerifyRunning)) return;
+                runs.Add(wvm.VerifyRunning);
+                offThread |= !Dispatcher.UIThread.CheckAccess();
+            };
+            wvm.RepairCommand.Execute(null);
+            for (var i = 0; i < 200 && runs.Count < 4; i++) { Dispatcher.UIThread.RunJobs(); Thread.Sleep(25); }
+            Assert.Equal(new[] { true, false, true, false }, runs);
+            Assert.False(offThread);
+        }
         wvm.SkipCommand.Execute(null);
         Dispatcher.UIThread.RunJobs();
         Assert.Empty(window.OwnedWindows);

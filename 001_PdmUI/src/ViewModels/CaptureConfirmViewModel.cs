@@ -126,7 +126,7 @@ public sealed class CaptureConfirmViewModel : ViewModelBase
     public string Filename
     {
         get => _filename;
-        private set { if (Set(ref _filename, value)) { Raise(nameof(DisplayFilename)); } }
+        private set { if (Set(ref _filename, value)) { Raise(nameof(DisplayFilename)); Raise(nameof(SavePathDisplay)); } }
     }
 
     /// <summary>The filename card's head, middle-ellipsized (redesign.html §9).</summary>
@@ -447,7 +447,8 @@ public sealed class CaptureConfirmViewModel : ViewModelBase
         var picked = await _folderPicker.PickFolderAsync().ConfigureAwait(false);
         if (!string.IsNullOrWhiteSpace(picked))
         {
-            SaveDir = picked;
+            // The pick may resume off the UI thread, so the bound folder is set through _dispatch.
+            _dispatch(() => SaveDir = picked);
         }
     }
 
@@ -483,14 +484,12 @@ public sealed class CaptureConfirmViewModel : ViewModelBase
                 _log.Log("explicit_start_requested");
                 try
                 {
-                    // A DaemonErrorException here is only logged as rejected. A
-                    // DaemonUnavailableException is not caught here and reaches GuardAsync, which
-                    // shows the error and keeps the dialog open even though the confirm went
-                    // through.
+                    // A refused or unreachable start is only logged as rejected: the confirm went
+                    // through, so the dialog still closes and the download waits in the queue.
                     var start = await _client.StartDownloadNowAsync(downloadId.Value).ConfigureAwait(false);
                     _log.Log("explicit_start_result", StartResultCode(start));
                 }
-                catch (DaemonErrorException)
+                catch (Exception ex) when (ex is DaemonErrorException or DaemonUnavailableException)
                 {
                     _log.Log("explicit_start_result", "rejected");
                 }

@@ -60,7 +60,8 @@ public sealed partial class DownloadItemViewModel : ViewModelBase
     public string Filename
     {
         get => _filename;
-        private set => Set(ref _filename, value);
+        // A new name from a rename or a summary update brings its own file-type icon.
+        private set { if (Set(ref _filename, value)) { Raise(nameof(FileIcon)); Raise(nameof(HasFileIcon)); } }
     }
 
     public string SavePath

@@ -330,7 +330,13 @@ public sealed class FirstRunViewModel : ViewModelBase
     public bool VerifyRunning
     {
         get => _verifyRunning;
-        private set => Set(ref _verifyRunning, value);
+        private set
+        {
+            // Both buttons follow the flag, so neither can start a second run while one is going.
+            if (!Set(ref _verifyRunning, value)) return;
+            VerifyCommand.RaiseCanExecuteChanged();
+            RepairCommand.RaiseCanExecuteChanged();
+        }
     }
 
     private bool _verifyRan;
@@ -501,7 +507,8 @@ public sealed class FirstRunViewModel : ViewModelBase
             _dispatch(() => VerifyRunning = false);
         }
 
-        // Re-verify regardless of the repair outcome so the verdict is current.
-        await VerifyAsync().ConfigureAwait(false);
+        // Re-verify regardless of the repair outcome so the verdict is current, on the UI thread
+        // like the rest of the bound state.
+        _dispatch(() => _ = VerifyAsync());
     }
 }

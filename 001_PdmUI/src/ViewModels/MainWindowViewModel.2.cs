@@ -79,8 +79,9 @@ public partial class MainWindowViewModel
                 SelectedMoveFolder = MoveFolders.Count > 0 ? MoveFolders[0] : null;
             });
         }
-        catch (DaemonUnavailableException) { /* keep the modal open with an empty list */ }
-        catch (DaemonErrorException) { /* keep the modal open with an empty list */ }
+        // The modal stays open with an empty list and says why, as GuardAsync would.
+        catch (DaemonUnavailableException) { _dispatch(() => ActionError = T.DaemonDownTitle); }
+        catch (DaemonErrorException ex) { _dispatch(() => ActionError = T.FileOpMessage(ex.Message)); }
     }
 
     private async Task ConfirmMoveAsync()

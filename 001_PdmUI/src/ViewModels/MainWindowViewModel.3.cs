@@ -383,11 +383,13 @@ public partial class MainWindowViewModel : ViewModelBase
         }
         catch (DaemonUnavailableException)
         {
-            // Daemon unreachable; the scheduler tasks stay as they are.
+            // Daemon unreachable; the scheduler tasks stay as they are, and the view says so.
+            _dispatch(() => ActionError = T.DaemonDownTitle);
         }
-        catch (DaemonErrorException)
+        catch (DaemonErrorException ex)
         {
-            // Rejected by the daemon; nothing more to do here.
+            // Rejected by the daemon; the view shows why.
+            _dispatch(() => ActionError = T.FileOpMessage(ex.Message));
         }
         finally
         {

@@ -399,14 +399,15 @@ public partial class MainWindowViewModel
         // The trimmed extension id is sent, so spaces around the edited field do not reach the
         // registrar.
         var outcome = await _browserRegistrar.RegisterForUserAsync(BrowserExtensionId.Trim()).ConfigureAwait(false);
-        // The outcome message is posted whether or not the registration succeeded.
-        _dispatch(() => BrowserActionMsg = outcome.Message);
         // Only a successful registration runs the full check again.
         if (outcome.Success)
         {
-            // Re-diagnose so a registered profile shows as registered.
-            await CheckBrowserIntegrationAsync().ConfigureAwait(false);
+            // Re-diagnose on the UI thread so a registered profile shows as registered. The check
+            // clears the action message first, so the outcome is posted after it.
+            _dispatch(() => _ = CheckBrowserIntegrationAsync());
         }
+        // The outcome message is posted whether or not the registration succeeded.
+        _dispatch(() => BrowserActionMsg = outcome.Message);
     }
 
     /// <summary>Machine-wide fix.</summary>

@@ -875,6 +875,9 @@ public partial class MainWindowViewModel : ViewModelBase
             var result = await _client.GetDownloadRetryPolicyAsync(row.Id).ConfigureAwait(false);
             _dispatch(() =>
             {
+                // A late answer for a row whose dialog was since replaced is dropped.
+                if (!ReferenceEquals(RetryPolicyTarget, row)) return;
+
                 if (result.TryGetProperty("auto_retry_enabled", out var enabled)
                     && enabled.ValueKind is JsonValueKind.True or JsonValueKind.False)
                 {
