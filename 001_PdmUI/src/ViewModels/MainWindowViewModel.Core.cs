@@ -584,7 +584,8 @@ public partial class MainWindowViewModel : ViewModelBase
         try
         {
             var segments = await _client.ListSegmentsAsync(row.Id).ConfigureAwait(false);
-            _dispatch(() => DetailsSegments = UiCulture.Digits(segments.Count.ToString(CultureInfo.InvariantCulture)));
+            // A late answer for a row whose details were since replaced is dropped.
+            _dispatch(() => { if (ReferenceEquals(DetailsTarget, row)) DetailsSegments = UiCulture.Digits(segments.Count.ToString(CultureInfo.InvariantCulture)); });
         }
         catch (Exception ex) when (ex is DaemonErrorException or DaemonUnavailableException)
         {
