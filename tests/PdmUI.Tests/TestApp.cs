@@ -22,6 +22,10 @@ public static class TestApp
     {
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateTempSubdirectory("pdm-cfg").FullName);
         Environment.SetEnvironmentVariable("PDM_PIPE", "pdm-test-" + Environment.ProcessId);
+        // Each window test composes the app, whose link to the service outlives the test (the app
+        // has one per process) and keeps pinging a service that is gone; a ping holds a pool thread
+        // while it waits to connect, so the pool starts with room for them and timers stay on time.
+        ThreadPool.SetMinThreads(64, 64);
     }
 
     public static AppBuilder BuildAvaloniaApp() =>
