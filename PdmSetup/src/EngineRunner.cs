@@ -30,7 +30,7 @@ public static class EngineRunner
     /// </summary>
     public static bool EngineEmbedded()
     {
-        foreach (var name in System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceNames())
+        foreach (var name in Assembly.GetExecutingAssembly().GetManifestResourceNames())
         {
             if (string.Equals(name, ResourceName, StringComparison.OrdinalIgnoreCase))
                 return true;
@@ -53,7 +53,7 @@ public static class EngineRunner
         return $"/VERYSILENT /SUPPRESSMSGBOXES /NORESTART /DIR=\"{installDir}\" /MERGETASKS=\"{tasks}\" /LOG=\"{logPath}\"";
     }
 
-    /// <summary>The installer's own last "Dest filename" line — the bar's live label.</summary>
+    /// <summary>The file named by the engine's last "Dest filename" line.</summary>
     public static string? LastInstalledFile { get; private set; }
 
     /// <summary>
@@ -99,7 +99,7 @@ public static class EngineRunner
         LastInstalledFile = null;
         try
         {
-            // Copying the payload to disk happens off the calling thread.
+            // Extracting the engine to disk happens off the calling thread.
             enginePath = await Task.Run(() => TryExtractEngine(out var p) ? p : null).ConfigureAwait(false);
             if (enginePath is null) return EngineResult.EngineMissing;
 
@@ -161,8 +161,7 @@ public static class EngineRunner
         {
             // 90 matches the engine-missing exit code in Program. 91 means no process started and
             // 92 means any exception.
-            if (!TryExtractEngine(out var p) || p is null) return 90;
-            path = p;
+            if (!TryExtractEngine(out path) || path is null) return 90;
             using var proc = Process.Start(new ProcessStartInfo(path, rawArgs)
             {
                 UseShellExecute = false,

@@ -15,27 +15,27 @@ namespace Pdm.Setup;
 /// act, and stays simple enough to test on its own.
 ///
 /// The progress it shows is the fraction the install engine reports. A failed
-/// install does not advance to the Ready screen - it says so and goes back to
+/// install does not advance to the Finish step - it says so and goes back to
 /// the options.
 /// </summary>
 public sealed class SetupViewModel : ObservableObject
 {
-    private readonly Func<string, bool, bool, bool, IProgress<double>, System.Threading.CancellationToken,
-        System.Threading.Tasks.Task<EngineResult>> _install;
+    private readonly Func<string, bool, bool, bool, IProgress<double>, CancellationToken,
+        Task<EngineResult>> _install;
     private readonly Action<Action> _dispatch;
-    private readonly Func<TimeSpan, System.Threading.Tasks.Task> _settle;
+    private readonly Func<TimeSpan, Task> _settle;
 
     public SetupViewModel(
-        Func<string, bool, bool, bool, IProgress<double>, System.Threading.CancellationToken,
-            System.Threading.Tasks.Task<EngineResult>>? install = null,
+        Func<string, bool, bool, bool, IProgress<double>, CancellationToken,
+            Task<EngineResult>>? install = null,
         Action<Action>? dispatch = null,
-        Func<TimeSpan, System.Threading.Tasks.Task>? settle = null,
+        Func<TimeSpan, Task>? settle = null,
         bool isPersian = false)
     {
         _install = install ?? EngineRunner.InstallAsync;
         // The default posts to the Avalonia UI thread. Tests can pass an action that runs inline.
-        _dispatch = dispatch ?? (a => Avalonia.Threading.Dispatcher.UIThread.Post(a));
-        _settle = settle ?? System.Threading.Tasks.Task.Delay;
+        _dispatch = dispatch ?? (a => Dispatcher.UIThread.Post(a));
+        _settle = settle ?? Task.Delay;
         _isPersian = isPersian;
         InstallPath = DefaultInstallPath();
 
@@ -283,10 +283,10 @@ public sealed class SetupViewModel : ObservableObject
     public RelayCommand BrowseCommand => _browse ??= new RelayCommand(_ => BrowseRequested?.Invoke());
     private RelayCommand? _browse;
 
-    public RelayCommand ToggleDesktopCommand => _td ??= new RelayCommand(_ => { OptDesktop = !OptDesktop; Raise(nameof(OptDesktop)); });
-    public RelayCommand ToggleStartupCommand => _ts ??= new RelayCommand(_ => { OptStartup = !OptStartup; Raise(nameof(OptStartup)); });
-    public RelayCommand ToggleExtensionCommand => _te ??= new RelayCommand(_ => { OptExtension = !OptExtension; Raise(nameof(OptExtension)); });
-    private RelayCommand? _td, _ts, _te;
+    public RelayCommand ToggleDesktopCommand => _toggleDesktop ??= new RelayCommand(_ => { OptDesktop = !OptDesktop; Raise(nameof(OptDesktop)); });
+    public RelayCommand ToggleStartupCommand => _toggleStartup ??= new RelayCommand(_ => { OptStartup = !OptStartup; Raise(nameof(OptStartup)); });
+    public RelayCommand ToggleExtensionCommand => _toggleExtension ??= new RelayCommand(_ => { OptExtension = !OptExtension; Raise(nameof(OptExtension)); });
+    private RelayCommand? _toggleDesktop, _toggleStartup, _toggleExtension;
 
     /// <summary>
     /// Free space where the install will land. Informational rather than a
@@ -341,14 +341,14 @@ public sealed class SetupViewModel : ObservableObject
     /// <summary>
     /// Starts completed, so WaitForInstallAsync returns at once when no install was ever run.
     /// </summary>
-    private System.Threading.Tasks.Task _installTask = System.Threading.Tasks.Task.CompletedTask;
+    private Task _installTask = Task.CompletedTask;
 
     public event Action? CloseRequested;
 
     /// <summary>Resolves once the install has finished, one way or the other.</summary>
-    public System.Threading.Tasks.Task WaitForInstallAsync() => _installTask;
+    public Task WaitForInstallAsync() => _installTask;
 
-    private async System.Threading.Tasks.Task RunInstallAsync()
+    private async Task RunInstallAsync()
     {
         Installing = true;
         InstallFailed = false;
@@ -387,14 +387,14 @@ public sealed class SetupViewModel : ObservableObject
             // ConfigureAwait(false) lets everything after this run off the UI thread, which is why
             // each later property change goes through _dispatch.
             result = await _install(InstallPath, OptDesktop, OptStartup, OptExtension, progress,
-                System.Threading.CancellationToken.None).ConfigureAwait(false);
+                CancellationToken.None).ConfigureAwait(false);
         }
         catch
         {
             result = EngineResult.Failed;
         }
 
-        if (result == EngineResult.Ok)
+        if (result == EngineResult.Success)
         {
             // Fill the bar and the log before letting go, so a fast machine does
             // not flash past the screen.
@@ -417,7 +417,7 @@ public sealed class SetupViewModel : ObservableObject
         _dispatch(() =>
         {
             Installing = false;
-            if (result == EngineResult.Ok)
+            if (result == EngineResult.Success)
             {
                 Step = 5;
                 return;
@@ -432,8 +432,8 @@ public sealed class SetupViewModel : ObservableObject
 
     // ---- finish ---------------------------------------------------------
 
-    public RelayCommand ToggleRunCommand => _tr ??= new RelayCommand(_ => { RunAfter = !RunAfter; Raise(nameof(RunAfter)); });
-    private RelayCommand? _tr;
+    public RelayCommand ToggleRunCommand => _toggleRun ??= new RelayCommand(_ => { RunAfter = !RunAfter; Raise(nameof(RunAfter)); });
+    private RelayCommand? _toggleRun;
     public bool RunAfter { get; set; } = true;
 
     /// <summary>
