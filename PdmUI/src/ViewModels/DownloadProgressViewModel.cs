@@ -48,7 +48,7 @@ public sealed class DownloadProgressViewModel : ViewModelBase
 
     private void OnQueuePropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
     {
-        if (_detached || e.PropertyName != nameof(QueueState.QueueSuspended)) return;
+        if (_detached || e.PropertyName != nameof(QueueStatusViewModel.QueueSuspended)) return;
         RaiseStateDerived();
     }
 

@@ -1,7 +1,6 @@
 /*
  * The queue's counters and its held flag as the daemon last reported them. The progress window
- * listens for QueueSuspended (it refers to it as QueueState.QueueSuspended, an alias of this
- * class set in the project file).
+ * listens for QueueSuspended.
  */
 using Pdm.UI.Models;
 
