@@ -15,7 +15,7 @@ namespace Pdm.UI.ViewModels;
 
 public partial class MainWindowViewModel
 {
-    // === Move (OutputPaths plan 10) ===
+    // === Move ===
 
     private async void BeginMove(object? parameter)
     {

@@ -38,9 +38,8 @@ public partial class MainWindowViewModel : ViewModelBase
         // Rebuilds the text as ASCII digits and ':' only, so the integer parsing below never sees
         // other scripts.
         var normalized = new System.Text.StringBuilder(text.Length);
-        foreach (var raw in text.Trim())
+        foreach (var c in text.Trim())
         {
-            char c = raw;
             if (c is >= '0' and <= '9')
             {
                 normalized.Append(c);
@@ -122,8 +121,7 @@ public partial class MainWindowViewModel : ViewModelBase
     {
         EnsureSchedulerViewState();
         var current = isStart ? _schedStartMin : _schedStopMin;
-        var parsed = ParseClock(text);
-        if (parsed is int minutes && minutes != current)
+        if (ParseClock(text) is int minutes && minutes != current)
         {
             if (isStart)
             {
@@ -212,8 +210,7 @@ public partial class MainWindowViewModel : ViewModelBase
                 return T.ScSumNow;
             }
 
-            var preset = SchedPresetKey;
-            var dayPart = preset switch
+            var dayPart = SchedPresetKey switch
             {
                 "all" => T.ScPresetAll,
                 "week" => T.ScPresetWeek,
@@ -301,7 +298,7 @@ public partial class MainWindowViewModel : ViewModelBase
     {
         EnsureSchedulerViewState();
         // An unknown key leaves the mask as it is, but it is still persisted and synced.
-        _schedDaysMask = p as string switch
+        _schedDaysMask = (p as string) switch
         {
             "all" => 0x7f,
             "week" => WorkweekMask,
@@ -597,7 +594,7 @@ public partial class MainWindowViewModel : ViewModelBase
         QueueDoneAction!.Run(_schedWhenDone);
     }
 
-    private async Task SubmitAddUrlAsync(bool confirm)
+    private async Task SubmitAddUrlAsync(bool start)
     {
         // Invalid input is only logged and sets no action error, so the dialog stays open.
         var url = AddUrlText.Trim();
@@ -620,7 +617,7 @@ public partial class MainWindowViewModel : ViewModelBase
             }
             var captureId = captureEl.GetUInt64();
             // "Start" begins downloading immediately; the plain button only queues it.
-            var startNow = confirm && !AddUrlQueueOnly;
+            var startNow = start && !AddUrlQueueOnly;
             // The second argument is true when the download should only be queued.
             var confirmed = await _client.ConfirmDownloadAsync(captureId, !startNow).ConfigureAwait(false);
             if (startNow
