@@ -130,8 +130,7 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
             Title = "Add allowed folder",
             AllowMultiple = false,
         });
-        var folder = folders.FirstOrDefault();
-        return folder?.TryGetLocalPath();
+        return folders.FirstOrDefault()?.TryGetLocalPath();
     }
 
     public async Task<string?> SaveAsync(string suggestedName, byte[] content)
@@ -242,7 +241,7 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
 
         // Left press selects/toggles a row; right press only selects (keeps an
         // existing multi-selection when the pointer lands inside it).
-        var properties = e.GetCurrentPoint(sender as Avalonia.Controls.Control).Properties;
+        var properties = e.GetCurrentPoint(sender as Control).Properties;
         var isLeft = properties.IsLeftButtonPressed;
         var isRight = properties.IsRightButtonPressed;
         if (!isLeft && !isRight)
@@ -257,13 +256,13 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
         if (isRight)
         {
             if (!item.IsSelected)
-                vm.HandleRowClick(item, toggle: false, wantOpen: false);
+                vm.HandleRowClick(item, toggle: false, extend: false);
         }
         else
         {
             var toggle = e.KeyModifiers.HasFlag(KeyModifiers.Control);
-            var wantOpen = e.KeyModifiers.HasFlag(KeyModifiers.Shift);
-            vm.HandleRowClick(item, toggle, wantOpen);
+            var extend = e.KeyModifiers.HasFlag(KeyModifiers.Shift);
+            vm.HandleRowClick(item, toggle, extend);
         }
     }
 
@@ -278,7 +277,7 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
         return null;
     }
 
-    private void RowDoubleTapped(object? sender, Avalonia.Input.TappedEventArgs e)
+    private void RowDoubleTapped(object? sender, TappedEventArgs e)
     {
         if (sender is Control c && c.DataContext is DownloadItemViewModel item
             && DataContext is MainWindowViewModel vm && vm.ShowDetailsCommand.CanExecute(item))
@@ -289,8 +288,7 @@ public partial class MainWindow : Window, IWindowController, IFolderPicker, IFil
 
     private void TitleBarPointerPressed(object? sender, PointerPressedEventArgs e)
     {
-        var point = e.GetCurrentPoint(this);
-        if (!point.Properties.IsLeftButtonPressed)
+        if (!e.GetCurrentPoint(this).Properties.IsLeftButtonPressed)
             return;
         BeginMoveDrag(e);
     }

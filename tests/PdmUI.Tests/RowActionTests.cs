@@ -260,7 +260,7 @@ public sealed class RowActionTests(OpenerService opener) : IClassFixture<OpenerS
         var vm = await Open();
         var (a, b, done) = (await Add(Service.Url("bulk-a.bin", 3_000_000, slow: true), "downloading"),
             await Add(Service.Url("bulk-b.bin", 3_000_000, slow: true), "downloading"), await Add(Service.Url("bulk-done.bin", 1000)));
-        foreach (var row in new[] { a, b, done }) vm.HandleRowClick(row, toggle: true, wantOpen: false);
+        foreach (var row in new[] { a, b, done }) vm.HandleRowClick(row, toggle: true, extend: false);
         Assert.Equal(string.Format(vm.T.SelectedCountFmt, 3), vm.SelectedCountText);
         var tally = string.Format(vm.T.BulkSummaryFmt, 3, 2, 1);
         await Do(vm.BulkPauseCommand, null, () => vm.ActionError == tally && a.IsPaused && b.IsPaused);
@@ -276,8 +276,8 @@ public sealed class RowActionTests(OpenerService opener) : IClassFixture<OpenerS
         var vm = await Open();
         var (a, b, failed, folderId) = (await Add(Service.Url("many-a.bin", 1000)), await Add(Service.Url("many-b.bin", 1000)),
             await Add(Missing("many-c.bin"), "failed"), await AllowedFolder());
-        vm.HandleRowClick(a, toggle: true, wantOpen: false);
-        vm.HandleRowClick(b, toggle: true, wantOpen: false);
+        vm.HandleRowClick(a, toggle: true, extend: false);
+        vm.HandleRowClick(b, toggle: true, extend: false);
         Assert.True(vm.CanBulkMove && !vm.CanBulkRetry);
         await Do(vm.BulkMoveCommand, null, () => vm.MoveFolders.Any(f => f.Id == folderId));
         Assert.Equal(("move", vm.SelectedCountText), (vm.ActiveModal, vm.MoveHeading));
@@ -285,7 +285,7 @@ public sealed class RowActionTests(OpenerService opener) : IClassFixture<OpenerS
         await Do(vm.ConfirmMoveCommand, null, () => vm.ActionError == string.Format(vm.T.BulkMoveSummaryFmt, 2, 2, 0) && vm.ActiveModal is null);
         Assert.True(File.Exists(Path.Combine(opener.Folder, "many-a.bin")) && File.Exists(Path.Combine(opener.Folder, "many-b.bin")));
 
-        vm.HandleRowClick(failed, toggle: true, wantOpen: false);
+        vm.HandleRowClick(failed, toggle: true, extend: false);
         Assert.True(!vm.CanBulkMove && vm.CanBulkRetry);
         var ranAgain = false;
         failed.PropertyChanged += (_, _) => ranAgain |= failed.IsDownloading;

@@ -619,7 +619,7 @@ public partial class MainWindowViewModel : ViewModelBase
     /// A plain click selects only this row; toggle (Ctrl) flips it; extend (Shift) selects the
     /// visible rows from the anchor to this row.
     /// </summary>
-    public void HandleRowClick(DownloadItemViewModel row, bool toggle, bool wantOpen)
+    public void HandleRowClick(DownloadItemViewModel row, bool toggle, bool extend)
     {
         if (toggle)
         {
@@ -627,7 +627,7 @@ public partial class MainWindowViewModel : ViewModelBase
             Selected = row;
             return;
         }
-        if (wantOpen && _selectionAnchor is { } anchor)
+        if (extend && _selectionAnchor is { } anchor)
         {
             var visible = Downloads.Where(d => d.IsVisible).ToList();
             int a = visible.IndexOf(anchor), b = visible.IndexOf(row);
