@@ -40,9 +40,9 @@ public partial class MenuItemTemplates
             grid.ColumnDefinitions = new ColumnDefinitions
             {
                 new ColumnDefinition(new GridLength(16, GridUnitType.Pixel)),
-                new ColumnDefinition(new GridLength(1, GridUnitType.Star)),
-                new ColumnDefinition(new GridLength(0, GridUnitType.Auto)),
-                new ColumnDefinition(new GridLength(0, GridUnitType.Auto))
+                new ColumnDefinition(GridLength.Star),
+                new ColumnDefinition(GridLength.Auto),
+                new ColumnDefinition(GridLength.Auto)
             };
 
             var iconPresenter = new ContentControl();

@@ -25,7 +25,7 @@ public sealed class BrowserIcons : IBrowserIconProvider
         _extract = extract ?? (OperatingSystem.IsWindows()
             ? static path => WindowsShellIcon.ExtractFromFile(path)
             : static _ => null);
-        _resolve = resolve ?? new Func<TargetBrowser, string?>(BrowserLauncher.ResolveBrowser);
+        _resolve = resolve ?? BrowserLauncher.ResolveBrowser;
     }
 
     /// <summary>The browser's icon, or null if its executable can't be resolved.</summary>

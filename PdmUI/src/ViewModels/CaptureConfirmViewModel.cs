@@ -23,7 +23,7 @@ using Avalonia.Threading;
 namespace Pdm.UI.ViewModels;
 
 /// <summary>
-/// The browser-capture confirm modal (redesign.html §9), plus the Phase 17 media
+/// The browser-capture confirm modal, plus the media
 /// controls: a title field and a format picker.
 /// </summary>
 public sealed class CaptureConfirmViewModel : ViewModelBase
@@ -114,7 +114,7 @@ public sealed class CaptureConfirmViewModel : ViewModelBase
 
     /// <summary>
     /// The confirm response carried a download id: the host may open that
-    /// download's progress view (implementation-plan.md §13).
+    /// download's progress view.
     /// </summary>
     public event Action<ulong>? DownloadStarted;
 
@@ -129,7 +129,7 @@ public sealed class CaptureConfirmViewModel : ViewModelBase
         private set { if (Set(ref _filename, value)) { Raise(nameof(DisplayFilename)); Raise(nameof(SavePathDisplay)); } }
     }
 
-    /// <summary>The filename card's head, middle-ellipsized (redesign.html §9).</summary>
+    /// <summary>The filename card's head, middle-ellipsized.</summary>
     public string DisplayFilename => Formatting.MiddleEllipsis(Filename, 56, 22);
     public string ExtBadge { get => _extBadge; private set => Set(ref _extBadge, value); }
     public string SizeText { get => _sizeText; private set => Set(ref _sizeText, value); }
@@ -187,7 +187,6 @@ public sealed class CaptureConfirmViewModel : ViewModelBase
 
     public void SetCapture(BrowserCaptureDto capture, string defaultSaveDir)
     {
-        // The close race: ignore output for a different capture.
         if (_captureId == capture.Id)
         {
             // Calling again with the same capture id does nothing, so a repeated delivery does not
@@ -204,7 +203,7 @@ public sealed class CaptureConfirmViewModel : ViewModelBase
         SelectedCategory = CategoryFor(Filename);
 
         // The last dialog-chosen folder (empty when absent or unusable); unchecked remember
-        // clears it (redesign.html §9).
+        // clears it.
         string savedDir = _settingsStore.Load().CaptureSaveDir ?? string.Empty;
         // A nonblank saved folder wins over the caller's default, and the remember box starts
         // checked exactly when such a folder exists; confirming with the box unchecked later
@@ -308,7 +307,7 @@ public sealed class CaptureConfirmViewModel : ViewModelBase
             var choices = BuildChoices(probe);
             _log.Log("capture_media_formats_known", choices.Count.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
-            // Pre-select the picked-at-capture format (redesign.html §9).
+            // Pre-select the picked-at-capture format.
             var selected = choices.ToList();
             MediaFormatChoice? chosen = null;
             if (!string.IsNullOrEmpty(_preselectFormat))
@@ -320,7 +319,7 @@ public sealed class CaptureConfirmViewModel : ViewModelBase
                 // choice would show abc itself.
                 if (chosen is null)
                 {
-                    var display = !string.IsNullOrEmpty(_preselectLabel) ? _preselectLabel! : _preselectFormat!;
+                    var display = !string.IsNullOrEmpty(_preselectLabel) ? _preselectLabel : _preselectFormat!;
                     chosen = new MediaFormatChoice(display, _preselectFormat!, display);
                     selected.Insert(0, chosen);
                 }
@@ -365,7 +364,7 @@ public sealed class CaptureConfirmViewModel : ViewModelBase
     }
 
     /// <summary>
-    /// Conservative host match for known media sites (redesign.html §9); the
+    /// Conservative host match for known media sites; the
     /// media controls are shown from it.
     /// </summary>
     public static bool IsMediaUrl(string url)
@@ -472,7 +471,7 @@ public sealed class CaptureConfirmViewModel : ViewModelBase
             _log.Log("capture_confirm_succeeded");
             _log.Log("browser_capture_dialog_confirmed");
 
-            // implementation-plan.md §13: a download id in the response is started
+            // A download id in the response is started
             // explicitly here, then the host is asked to open that download.
             ulong? downloadId = null;
             // Without a numeric download_id, nothing is started or opened, and the dialog still
@@ -544,8 +543,7 @@ public sealed class CaptureConfirmViewModel : ViewModelBase
     }
 
     /// <summary>
-    /// Keep the last dialog-chosen folder when the remember box is checked, clear it otherwise
-    /// (redesign.html §9).
+    /// Keep the last dialog-chosen folder when the remember box is checked, clear it otherwise.
     /// </summary>
     private void PersistRememberedFolder()
     {

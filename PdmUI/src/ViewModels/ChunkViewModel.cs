@@ -23,7 +23,7 @@ public sealed class ChunkViewModel
             // Opacity runs from 0.4 when empty to 1.0 when full: a fill of 0.5 gives 0.7, and
             // fills above 1 are capped.
             Fill = Brush.Parse(colorHex);
-            // Part-saturated cells read as filled-in progress (redesign.html §10).
+            // Part-saturated cells read as filled-in progress.
             FillOpacity = 0.4 + Math.Min(1, fill) * 0.6;
         }
     }

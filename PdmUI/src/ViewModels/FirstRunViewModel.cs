@@ -221,7 +221,7 @@ public sealed class FirstRunViewModel : ViewModelBase
     {
         Steps.Clear();
         // Step numbers are localized only for Persian. Arabic keeps the invariant digits.
-        var bi = _lang == UiLang.Fa;
+        var persianDigits = _lang == UiLang.Fa;
         string[] titles = { T.FrStepWelcome, T.FrStepExtension, T.FrStepVerify, T.FrStepFinish };
         for (var i = 0; i < titles.Length; i++)
         {
@@ -229,7 +229,7 @@ public sealed class FirstRunViewModel : ViewModelBase
             var active = Step == num;
             var done = Step > num;
             Steps.Add(new FirstRunStep(
-                PersianDigits.Localize(num.ToString(CultureInfo.InvariantCulture), bi),
+                PersianDigits.Localize(num.ToString(CultureInfo.InvariantCulture), persianDigits),
                 titles[i],
                 done,
                 !done,

@@ -64,7 +64,7 @@ public partial class MainWindowViewModel
     public bool BrowserUnhealthy => !_browserHealthy;
 
     private string? _browserStatusLabel;
-    /// <summary>Short status word ("Connected", "Offline", …) — placeholder-normalized.</summary>
+    /// <summary>Short status word ("Connected", "Repair needed", …) — placeholder-normalized.</summary>
     public string BrowserStatusLabel
     {
         // A null backing field reads as T.BiLblUnknown, so the binding never gets null.
@@ -140,7 +140,7 @@ public partial class MainWindowViewModel
     /// The command is built on first access through ??= and the same instance is reused after that.
     /// </summary>
     private RelayCommand? _runSetupWizard;
-    /// <summary>Always-available "Run setup wizard" entry (Settings / After).</summary>
+    /// <summary>Always-available settings entry that reopens the setup wizard.</summary>
     public RelayCommand RunSetupWizardCommand => _runSetupWizard ??= new RelayCommand(_ => FirstRunWizardRequested?.Invoke());
 
     // === Onboarding banner ===
@@ -156,7 +156,7 @@ public partial class MainWindowViewModel
     /// The banner commands are also created lazily and cached, like RunSetupWizardCommand.
     /// </summary>
     private RelayCommand? _onbSetup;
-    /// <summary>Banner "Set up PDM" — opens the first-run wizard.</summary>
+    /// <summary>Banner "Set up" — opens the first-run wizard.</summary>
     public RelayCommand OnboardingSetupCommand => _onbSetup ??= new RelayCommand(_ =>
     {
         _uiLog.Log("onboarding_banner_setup_clicked");
@@ -164,8 +164,8 @@ public partial class MainWindowViewModel
     });
 
     private RelayCommand? _onbDismiss;
-    /// <summary>Banner "Skip for now" — flips FirstRunCompleted=true (matches the
-    /// wizard/After "Finish setup" path so the wizard does not auto-open again).</summary>
+    /// <summary>Banner "Later" — flips FirstRunCompleted=true (matches the
+    /// wizard's "Finish" path so the wizard does not auto-open again).</summary>
     public RelayCommand OnboardingDismissCommand => _onbDismiss ??= new RelayCommand(_ =>
     {
         _uiLog.Log("onboarding_banner_dismissed");
@@ -212,7 +212,7 @@ public partial class MainWindowViewModel
     /// <summary>Clipboard sink wired by the view (this VM has no Avalonia reference).</summary>
     public event Action<string>? ClipboardRequested;
 
-    /// <summary>Run the Diagnose inspection off the UI thread, then publish the
+    /// <summary>Run the check, then publish the
     /// report. Any failure degrades to a check-failed state, never a dialog.</summary>
     private async Task CheckBrowserIntegrationAsync()
     {
@@ -231,10 +231,9 @@ public partial class MainWindowViewModel
         _uiLog.Log("browser_integration_check_started");
         try
         {
-            BrowserIntegrationReport report;
             try
             {
-                report = await _browserChecker.CheckAsync(new BrowserIntegrationSignals()).ConfigureAwait(false);
+                var report = await _browserChecker.CheckAsync(new BrowserIntegrationSignals()).ConfigureAwait(false);
                 // After ConfigureAwait(false) the code may no longer be on the original context,
                 // so the report is applied through _dispatch.
                 _dispatch(() => ApplyReport(report));
@@ -348,7 +347,7 @@ public partial class MainWindowViewModel
         foreach (var r in report.Browsers) BrowserRows.Add(r with { Detail = BrowserRowDetail(r.Detail) });
         // Keep the id the helper resolved when the caller left the field blank.
         if (!string.IsNullOrEmpty(report.ExtensionId) && string.IsNullOrWhiteSpace(BrowserExtensionId))
-            BrowserExtensionId = report.ExtensionId!;
+            BrowserExtensionId = report.ExtensionId;
 
         var result = report.Result;
         // The recommended fix is stored next to the two flags below. CanRegisterUser is true only

@@ -121,7 +121,7 @@ public partial class MainWindowViewModel
     // the last two the weekend. All days on is mask 127.
 
     private int[] SchedDayOrder
-        => Pdm.UI.Services.UiCulture.Code(_lang) == "en"
+        => UiCulture.Code(_lang) == "en"
             ? new[] { 0, 1, 2, 3, 4, 5, 6 } : new[] { 5, 6, 0, 1, 2, 3, 4 };
     /// <summary>
     /// The first five positions in SchedDayOrder are the work week. With "en" the bits are 0 to 4,
@@ -195,7 +195,7 @@ public partial class MainWindowViewModel
     /// becomes "02:05".
     /// </summary>
     private static string FormatClock(int minutes)
-        => Pdm.UI.Services.UiCulture.Digits($"{minutes / 60:00}:{minutes % 60:00}");
+        => UiCulture.Digits($"{minutes / 60:00}:{minutes % 60:00}");
 
     public string SchedStartStr => FormatClock(_schedStartMin);
     public string SchedStopStr => FormatClock(_schedStopMin);

@@ -16,7 +16,7 @@ namespace Pdm.UI.ViewModels;
 
 public partial class MainWindowViewModel : ViewModelBase
 {
-    // ---- Bug report (explicit, pre-consented ZIP prepare, ADR 0015 §venue) ----
+    // ---- Bug report (explicit, pre-consented ZIP prepare) ----
 
     /// <summary>
     /// Sanitized UI-side summaries for the optional appendix: app/version/os
@@ -89,9 +89,8 @@ public partial class MainWindowViewModel : ViewModelBase
                 // modal stays open.
                 if (saved is not null)
                 {
-                    // The destination path belongs in the notification (user
-                    // data, import/export exception precedent, ADR 0015 §5),
-                    // never in the log event.
+                    // The destination path is user data: it belongs in the
+                    // notification, never in the log event.
                     _uiLog.Log("bug_report_exported");
                     _notifications.ShowInfo(T.BugReportSavedTitle, saved);
                     ActiveModal = null;
@@ -100,7 +99,7 @@ public partial class MainWindowViewModel : ViewModelBase
         }
         catch
         {
-            // An exception of any type from building or saving becomes the single generic failure
+            // An exception of any type from saving becomes the single generic failure
             // message, and the modal stays open so the user can try again.
             _dispatch(() => ActionError = T.BugReportFailedMsg);
         }
@@ -487,8 +486,8 @@ public partial class MainWindowViewModel : ViewModelBase
 
     // ---- Multi-select + bulk queue actions (daemon-authoritative) ----
     //
-    // The selection is UI-only and never enters the IPC snapshot
-    // (`DownloadListItemView`, `ipc.rs`): bulk actions fan out the existing
+    // The selection is UI-only and never enters the IPC snapshot:
+    // bulk actions fan out the existing
     // per-download commands one at a time, so the daemon stays the single
     // authority — a concurrent state change or daemon refusal for one row just
     // skips that row in the tally, no new wire surface.
@@ -975,10 +974,9 @@ public partial class MainWindowViewModel : ViewModelBase
         await GuardAsync(() => _client.RevealDownloadFileAsync(row.Id)).ConfigureAwait(false);
     }
 
-    // ---- Move queue (completed rows are only relocatable; daemon re-checks)
-    // Destination list is the daemon-authoritative mover destination set
-    // (DaemonClient.GetRouting(includeMover:true)) — not the interactive
-    // autosave format list, and no PDM-UI path validation or listing scan.
+    // ---- Move (completed rows are only relocatable; daemon re-checks)
+    // Destination list is the daemon's allowed folders
+    // (DaemonClient.ListAllowedFoldersAsync), and no PDM-UI path validation or listing scan.
 
     public DownloadItemViewModel? MoveTarget
     {
