@@ -1,7 +1,7 @@
 /*
  * The ICommand every view model binds its buttons to. It wraps a synchronous action or, through
- * FromAsync, an asynchronous one whose task is left to run on its own. CanExecute is an optional predicate; RaiseCanExecuteChanged asks bound controls to ask
- * again.
+ * FromAsync, an asynchronous one whose task is left to run on its own. CanExecute is an optional
+ * predicate; RaiseCanExecuteChanged asks bound controls to ask again.
  */
 using System.Windows.Input;
 
