@@ -12,6 +12,10 @@ using Pdm.UI.ViewModels;
 
 [assembly: Avalonia.Headless.AvaloniaTestApplication(typeof(Pdm.UI.Tests.TestApp))]
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+// One headless platform and App for the whole run: the platform's reset between tests (a new
+// dispatcher, the fonts disposed) raced the posts that earlier tests' service links and notices
+// still make to the UI thread, and broke the windows of later tests.
+[assembly: AvaloniaTestIsolation(AvaloniaTestIsolationLevel.PerAssembly)]
 
 namespace Pdm.UI.Tests;
 
