@@ -25,7 +25,8 @@ public sealed class SetupTests
 
     private static string ReadWhenThere(string path)
     {
-        for (int i = 0; i < 100 && !File.Exists(path); i++) Thread.Sleep(100);
+        // The shell creates the file before echo writes into it, so the wait is for the whole line.
+        for (int i = 0; i < 100 && !(File.Exists(path) && File.ReadAllText(path).EndsWith('\n')); i++) Thread.Sleep(100);
         return File.ReadAllText(path).Trim();
     }
 

@@ -192,7 +192,8 @@ public class ServicesRulesTests
             var action = new SystemQueueDoneAction();
             action.Run("nothing");
             action.Run("sleep");
-            for (var i = 0; i < 50 && !File.Exists(marker); i++) await Task.Delay(100);
+            // The shell creates the file before echo writes into it, so the wait is for the whole line.
+            for (var i = 0; i < 50 && !(File.Exists(marker) && File.ReadAllText(marker).EndsWith('\n')); i++) await Task.Delay(100);
             Assert.Equal("suspend\n", File.ReadAllText(marker));
         }
         finally { Environment.SetEnvironmentVariable("PATH", path); }
